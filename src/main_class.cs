@@ -2118,10 +2118,10 @@ namespace WpfApp5
             int prog_count = 0;
             // 翻訳文字数リミット”を取得する。
             int max_count = 2500;
-            string max_count_str = config_class.config_text_read("入力文字数リミット_deepl", _Form1);
+            string max_count_str = config_text_read("入力文字数リミット_deepl");
             if (config_int_read("翻訳エンジン", _Form1) == 2)
             {
-                max_count_str = config_class.config_text_read("入力文字数リミット_google", _Form1);
+                max_count_str = config_text_read("入力文字数リミット_google");
             }
             Console.WriteLine("入力文字数リミット" + max_count_str);
             if (!string.IsNullOrEmpty(max_count_str))
@@ -2374,7 +2374,7 @@ namespace WpfApp5
             // Seconds to wait in each polling loop. It defaults to 30 when the setting is missing
             // or not a number.
             int count = 30;
-            string count_txt = config_class.config_text_read("chrome待機時間", _Form1);
+            string count_txt = config_text_read("chrome待機時間");
             try
             {
                 count = int.Parse(count_txt);
@@ -2390,7 +2390,7 @@ namespace WpfApp5
 
             try
             {
-                string chrome_path = config_class.config_text_read("chromeのパス", _Form1);
+                string chrome_path = config_text_read("chromeのパス");
                 if (!string.IsNullOrEmpty(chrome_path))
                 {
                     if (File.Exists(chrome_path))
@@ -2407,7 +2407,7 @@ namespace WpfApp5
                 if (config_bool_read("seleniumでタイムアウトを設定", _Form1))
                 {
                     int sele_count = 60;
-                    string sele_count_txt = config_class.config_text_read("seleniumタイムアウト", _Form1);
+                    string sele_count_txt = config_text_read("seleniumタイムアウト");
                     try
                     {
                         sele_count = int.Parse(sele_count_txt);
@@ -2880,7 +2880,7 @@ namespace WpfApp5
                 return text;
             }
             int count = 30;
-            string count_txt = config_class.config_text_read("chrome待機時間", _Form1);
+            string count_txt = config_text_read("chrome待機時間");
             try
             {
                 count = int.Parse(count_txt);
@@ -2896,7 +2896,7 @@ namespace WpfApp5
 
             try
             {
-                string chrome_path = config_class.config_text_read("chromeのパス", _Form1);
+                string chrome_path = config_text_read("chromeのパス");
                 if (!string.IsNullOrEmpty(chrome_path))
                 {
                     if (File.Exists(chrome_path))
@@ -2912,7 +2912,7 @@ namespace WpfApp5
                 if (config_bool_read("seleniumでタイムアウトを設定", _Form1))
                 {
                     int sele_count = 60;
-                    string sele_count_txt = config_class.config_text_read("seleniumタイムアウト", _Form1);
+                    string sele_count_txt = config_text_read("seleniumタイムアウト");
                     try
                     {
                         sele_count = int.Parse(sele_count_txt);
@@ -3250,7 +3250,7 @@ namespace WpfApp5
                         }
                     }
                     int count2 = 7;
-                    string count3 = config_class.config_text_read("DeepLで英文判定する文字数", _Form1);
+                    string count3 = config_text_read("DeepLで英文判定する文字数");
                     try
                     {
                         count2 = int.Parse(count3);
