@@ -459,7 +459,7 @@ namespace WpfApp5
                             txt_tra = txt_tra + txt_tr + "\n";
                         }
                         // 番号
-                        else if (Regex.IsMatch(text, @"^[0-9]+\s"))
+                        else if (Regex.IsMatch(text, @"^[0-9]+(\s|\r|\n|$)"))
                         {
                             txt_tra = txt_tra + txt_tr + "\n";
                             before_text = text;
