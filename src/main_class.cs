@@ -2561,8 +2561,7 @@ namespace WpfApp5
         }
         /// <summary>
         /// Returns the text before the first line whose cue number equals limit_count, or all the
-        /// text when no line matches. Pieces are concatenated without adding back the '\n' removed
-        /// by Split.
+        /// text when no line matches. Each piece gets back the '\n' removed by Split.
         /// </summary>
         private string rejumu_del(string path, int limit_count)
         {
@@ -2630,7 +2629,7 @@ namespace WpfApp5
                             }
                         }
                         // 文字列は文字列用のリストに入れる
-                        txt = txt + test;
+                        txt = txt + test + "\n";
 
                     }
                 }
