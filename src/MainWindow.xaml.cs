@@ -479,8 +479,7 @@ namespace WpfApp5
         /// <summary>
         /// Appends one line to after_path as UTF-8 with "\n" line endings, creating the file if it
         /// is absent. Encoding.GetEncoding("utf8") gives the encoder that writes a BOM when the
-        /// file starts empty. Any failure while opening or writing is swallowed, so a line can be
-        /// lost with no message.
+        /// file starts empty. A failure while opening or writing is shown in the log.
         /// </summary>
         private void write2(string trans_text, string after_path)
         {
@@ -499,8 +498,9 @@ namespace WpfApp5
                 wt.NewLine = "\n";
                 wt.WriteLine(trans_text);
             }
-            catch
+            catch (Exception ex)
             {
+                textbox_add(ex.Message + ex.StackTrace, 2);
             }
             try
             {
@@ -559,8 +559,9 @@ namespace WpfApp5
                 wt = new System.IO.StreamWriter(after_path, true, enc);
                 wt.WriteLine(trans_text);
             }
-            catch
+            catch (Exception ex)
             {
+                textbox_add(ex.Message + ex.StackTrace, 2);
             }
             try
             {
