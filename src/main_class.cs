@@ -945,17 +945,17 @@ namespace WpfApp5
                         // 文字列 空白
                         if (string.IsNullOrEmpty(text1))
                         {
-                            txt_tra += txt_tr;
+                            txt_tra += txt_tr + "\n";
                         }
                         // 番号
                         else if (Regex.IsMatch(text1, @"^[0-9]+\s"))
                         {
-                            txt_tra += txt_tr;
+                            txt_tra += txt_tr + "\n";
                         }
                         // タイムライン
                         else if (Regex.IsMatch(text1, @"^[,\.0-9:]+[\s\->]+[\s\.,0-9:]+"))
                         {
-                            txt_tra += txt_tr;
+                            txt_tra += txt_tr + "\n";
                         }
                         // 文字列
                         else
@@ -968,7 +968,7 @@ namespace WpfApp5
                                     // KanjiToHiragana catches its own errors and then returns "",
                                     // so a failed conversion writes an empty line.
                                     txt_tr = KanjiToHiragana(text1);
-                                    txt_tra += txt_tr;
+                                    txt_tra += txt_tr + "\n";
                                     continue;
                                 }
                                 catch (Exception e)
@@ -976,7 +976,7 @@ namespace WpfApp5
                                     Console.WriteLine(e.Message + e.StackTrace);
                                 }
                             }
-                            txt_tra += txt_tr;
+                            txt_tra += txt_tr + "\n";
                         }
                     }
                 }
