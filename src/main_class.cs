@@ -1575,7 +1575,7 @@ namespace WpfApp5
                                     Console.WriteLine(e.Message + e.StackTrace);
                                 }
                                 // 直前文字列が同じでタイムラインがある＆番号が数字の場合はエラー
-                                if (test.Equals(befare_text) && Regex.IsMatch(test, @"^ [\\s\\.,0-9:]+[\\s\\->]+[\\s\\.,0-9:]+"))
+                                if (test.Equals(befare_text) && Regex.IsMatch(test, @"^[0-9]+ [\s\.,0-9:]+[\s\->]+[\s\.,0-9:]+"))
                                 {
                                     _Form1.Dispatcher.Invoke(new del_mes(_Form1.textbox_add), new object[] { "エラー発見:同一タイムラインの繰り返し 該当文字列：" + test + " 該当番号:" + NUMBER.ToString(), 2 });
                                     error_flag = true;
