@@ -965,8 +965,8 @@ namespace WpfApp5
                             {
                                 try
                                 {
-                                    // KanjiToHiragana catches its own errors and then returns "",
-                                    // so a failed conversion writes an empty line.
+                                    // KanjiToHiragana catches its own errors and then returns
+                                    // the line without a reading.
                                     txt_tr = KanjiToHiragana(text1);
                                     txt_tra += txt_tr + "\n";
                                     continue;
@@ -1002,8 +1002,8 @@ namespace WpfApp5
 
         }
         /// <summary>
-        /// Gets the reading of text from the MSIME.Japan COM object. Returns "" when the object
-        /// cannot be created or a call fails.
+        /// Gets the reading of text from the MSIME.Japan COM object. Shows the error and returns
+        /// text without a reading when the object cannot be created or a call fails.
         /// </summary>
         private string KanjiToHiragana(string text)
         {
@@ -1022,7 +1022,7 @@ namespace WpfApp5
             try
             {
                 // GetTypeFromProgID returns null when the IME is not registered. CreateInstance
-                // then throws, and the general catch leaves the result empty.
+                // then throws, and the general catch returns the text as it is.
                 ifeLang = Activator.CreateInstance(Type.GetTypeFromProgID("MSIME.Japan")) as IFELanguage;
                 int ret = ifeLang.Open();
                 if (ret != 0)
@@ -1039,9 +1039,13 @@ namespace WpfApp5
                 {
                     ifeLang.Close();
                 }
+                _Form1.Dispatcher.Invoke(new del_mes(_Form1.textbox_add), new object[] { ex.Message + ex.StackTrace, 2 });
+                return text;
             }
             catch (Exception e)
             {
+                _Form1.Dispatcher.Invoke(new del_mes(_Form1.textbox_add), new object[] { e.Message + e.StackTrace, 2 });
+                return text;
             }
             // Any full-width digits and letters in the reading are narrowed back.
             strConv = abc123ToHankaku(strConv);
