@@ -240,6 +240,7 @@ namespace WpfApp5
             if (end_flag == true)
             {
                 Thread t = new Thread(new ThreadStart(start_thread2));
+                end_flag = false;
                 t.Start();
             }
             else
@@ -299,6 +300,7 @@ namespace WpfApp5
                     if (end_flag == true)
                     {
                         Thread t = new Thread(new ThreadStart(start_thread));
+                        end_flag = false;
                         t.Start();
                     }
                     else
@@ -311,6 +313,7 @@ namespace WpfApp5
                     if (end_flag == true)
                     {
                         Thread t = new Thread(new ThreadStart(start_thread3));
+                        end_flag = false;
                         t.Start();
                     }
                     else
@@ -323,6 +326,7 @@ namespace WpfApp5
                     if (end_flag == true)
                     {
                         Thread t = new Thread(new ThreadStart(start_thread5));
+                        end_flag = false;
                         t.Start();
                     }
                     else
@@ -340,6 +344,7 @@ namespace WpfApp5
                         // such as IFELanguage and the clipboard need STA, and a plain new Thread
                         // is MTA by default.
                         t.SetApartmentState(ApartmentState.STA);
+                        end_flag = false;
                         t.Start();
                     }
                     else
@@ -354,6 +359,7 @@ namespace WpfApp5
                     {
                         Thread t = new Thread(new ThreadStart(start_thread7));
                         t.SetApartmentState(ApartmentState.STA);
+                        end_flag = false;
                         t.Start();
                     }
                     else
@@ -368,6 +374,7 @@ namespace WpfApp5
                     {
                         Thread t = new Thread(new ThreadStart(start_thread9));
                         t.SetApartmentState(ApartmentState.STA);
+                        end_flag = false;
                         t.Start();
                     }
                     else
