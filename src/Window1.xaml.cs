@@ -31,18 +31,18 @@ namespace WpfApp5
 
         /// <summary>
         /// Each line of mojicode.txt becomes one encoding name in both combo boxes. The file is
-        /// read as Shift-JIS from the current directory. If the file is absent or unreadable, the
+        /// read as Shift-JIS from the exe's folder. If the file is absent or unreadable, the
         /// combo boxes stay empty.
         /// </summary>
         private void Form1_Load(object sender, EventArgs e)
         {
             String[] st = null;
-            if (System.IO.File.Exists("mojicode.txt") == true)
+            if (System.IO.File.Exists(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "mojicode.txt")) == true)
             {
                 try
                 {
                     System.Text.Encoding s = System.Text.Encoding.GetEncoding("shift_jis");
-                    st = System.IO.File.ReadAllLines("mojicode.txt", s);
+                    st = System.IO.File.ReadAllLines(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "mojicode.txt"), s);
                 }
                 catch (Exception ee)
                 {
@@ -68,9 +68,7 @@ namespace WpfApp5
 
         private void save_config_file()
         {
-            // The existence check resolves against the current directory, while
-            // OpenExeConfiguration opens the config next to the executable.
-            if (System.IO.File.Exists("./DeepL字幕翻訳ソフト.exe.Config") == true)
+            if (System.IO.File.Exists(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DeepL字幕翻訳ソフト.exe.Config")) == true)
             {
                 try
                 {
@@ -143,7 +141,7 @@ namespace WpfApp5
 
         private void read_config_file()
         {
-            if (File.Exists("./DeepL字幕翻訳ソフト.exe.Config") == true)
+            if (File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DeepL字幕翻訳ソフト.exe.Config")) == true)
             {
                 try
                 {
