@@ -775,8 +775,8 @@ namespace WpfApp5
                             txt_tr = Regex.Replace(txt_tr, "</[a-zA-Z]+>", "");
                             // 音符除去
                             txt_tr = txt_tr.Replace("♪", "");
-                            text = text.Replace("$266B", "");
-                            text = text.Replace("$266C", "");
+                            txt_tr = txt_tr.Replace("$266B", "");
+                            txt_tr = txt_tr.Replace("$266C", "");
                             txt_tr = txt_tr.Replace("#", ""); // 音符除去
                             // Applied to one line, so ^ strips a leading '?' of this line.
                             txt_tr = Regex.Replace(txt_tr, "^\\?", ""); // 歌詞の？除去
