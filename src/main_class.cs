@@ -4009,8 +4009,8 @@ namespace WpfApp5
         }
         /// <summary>
         /// Waits for &lt;body&gt;, probing every 300 ms. After 31 failed probes, about 9 s, the
-        /// last exception is rethrown. trans_g and trans_deep do not catch it, so it reaches their
-        /// caller.
+        /// driver is quit and the last exception is rethrown. trans_g and trans_deep do not catch
+        /// it, so it reaches their caller.
         /// </summary>
         private static void sleep_sub(OpenQA.Selenium.IWebDriver chrome)
         {
@@ -4026,6 +4026,13 @@ namespace WpfApp5
                 {
                     if (loop > 30)
                     {
+                        try
+                        {
+                            chrome.Quit();
+                        }
+                        catch (Exception ex)
+                        {
+                        }
                         throw e;
                     }
                 }
