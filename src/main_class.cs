@@ -178,7 +178,7 @@ namespace WpfApp5
                     txt = txt.Replace("♪", "");
                     txt = txt.Replace("𪚥", "");
                     txt = txt.Replace("𪛔", "");
-                    txt = Regex.Replace(txt, "^\\?", "");
+                    txt = Regex.Replace(txt, "^\\?", "", RegexOptions.Multiline);
                 }
                 try
                 {
@@ -1978,7 +1978,7 @@ namespace WpfApp5
                     text = text.Replace("♪", "");
                     text = text.Replace("$266B", "");
                     text = text.Replace("$266C", "");
-                    text = Regex.Replace(text, "^\\?", "");
+                    text = Regex.Replace(text, "^\\?", "", RegexOptions.Multiline);
             }
 
             // 不要な改行を除去するかの処理
