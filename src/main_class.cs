@@ -547,9 +547,9 @@ namespace WpfApp5
                             {
                                 if (config_bool_read("DeepL絵文字修正", _Form1))
                                 {
-                                    bool flag11 = as_check(txt_tr);
-                                    Console.WriteLine(flag11);
-                                    if (flag11)
+                                    bool as_flag = as_check(txt_tr);
+                                    Console.WriteLine(as_flag);
+                                    if (as_flag)
                                     { // 邦画、ブックライブのチェックを複数かけるのは重そうだからif elseで。
                                         _Form1.Dispatcher.Invoke(new del_mes(_Form1.textbox_add), new object[] { "行数:" + before_text + "アスキーアートで修正します:" + txt_tr, 2 });
                                         txt_tr = trans_g(tmp_txt, 0, "");
