@@ -37,12 +37,13 @@ namespace WpfApp5
         private void Form1_Load(object sender, EventArgs e)
         {
             String[] st = null;
-            if (System.IO.File.Exists(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "mojicode.txt")) == true)
+            string moji_path = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "mojicode.txt");
+            if (System.IO.File.Exists(moji_path) == true)
             {
                 try
                 {
                     System.Text.Encoding s = System.Text.Encoding.GetEncoding("shift_jis");
-                    st = System.IO.File.ReadAllLines(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "mojicode.txt"), s);
+                    st = System.IO.File.ReadAllLines(moji_path, s);
                 }
                 catch (Exception ee)
                 {
